@@ -1,0 +1,14 @@
+using LordaRia.Aspect.Core.Define;
+using LordaRia.Aspect.Exception;
+using System;
+
+namespace LordaRia.Aspect.Interface
+{
+    /// <summary>
+    /// Recebe as configurações da execução do método.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public abstract class Pointcut : Attribute
+    {
+    }
+}
