@@ -7,7 +7,7 @@ namespace LordaRia.Aspect.Config
     /// <summary>
     /// Fluent step that binds an advise type to a class and pointcut pair.
     /// </summary>
-    public class ConfigAdvise<TClass, TPointcut>
+    public partial class ConfigAdvise<TClass, TPointcut>
         where TClass : AOPContext
         where TPointcut : Pointcut
     {

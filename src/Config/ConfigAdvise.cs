@@ -8,7 +8,7 @@ namespace LordaRia.Aspect.Config
     /// Configuração para o Pointcut, aqui ainda não é passado a Classe responsavel por executar o AOP
     /// </summary>
     /// <typeparam name="TPointcut"></typeparam>
-    public class ConfigAdvise<TClass, TPointcut>
+    public partial class ConfigAdvise<TClass, TPointcut>
               where TClass : AOPContext
               where TPointcut : Pointcut
     {
@@ -19,7 +19,7 @@ namespace LordaRia.Aspect.Config
         public void UseAdvised<TAdviseClass>()
                    where TAdviseClass : IAdvise<TClass>, new()
         {
-            var handleAdvise = new HandleAdviseWrap<TClass, TAdviseClass, TPointcut>();
+            var handleAdvise = new HandleAdviseWrap<TClass, TPointcut, TAdviseClass>();
             AOP.Add(handleAdvise);
         }
     }

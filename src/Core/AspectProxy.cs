@@ -1,6 +1,5 @@
 using LordaRia.Aspect.Core;
 using LordaRia.Aspect.Core.Abstract;
-using LordaRia.Aspect.Exception;
 using LordaRia.Aspect.Interface;
 using LordaRia.Aspect.Interface.Args;
 using System;
@@ -45,18 +44,23 @@ namespace LordaRia.Aspect.Core
                               IProxy<TClass> aop, NamespaceContexto[] namespaceContextos)
         {
             var ctorMessage = msg as IConstructionCallMessage;
-            var metodo = ctorMessage.MethodBase as System.Reflection.MethodInfo;
+            // Mono's construction message names no constructor and carries no arguments.
+            var mono = ctorMessage.Args == null;
+            var metodo = mono ? null : ctorMessage.MethodBase as System.Reflection.MethodInfo;
+            var inArgs = mono ? new object[0] : ctorMessage.InArgs;
             try
             {
                 // Builds the real server object first so the constructor advice sees an
                 // initialised instance; SetStubData then ties this proxy to it.
                 var proxy = System.Runtime.Remoting.RemotingServices.GetRealProxy(instance);
-                proxy.InitializeServerObject(ctorMessage);
+                // Mono routes a constructor invoked on the inner proxy to that proxy's own activation.
+                if (mono) ctorMessage.ActivationType.GetConstructor(Type.EmptyTypes).Invoke(instance, null);
+                else proxy.InitializeServerObject(ctorMessage);
                 RealProxy.SetStubData(this, instance);
                 IMessage result = null;
                 // Each link of the chain gets its constructor advice in order, recursing through
                 // NextProxy; a non-null message from a deeper link wins.
-                if (aop != null) aop.ProxyOnConstructor(new AdviseArgs<TClass>(instance, metodo, ctorMessage.InArgs, null, aop.Pointcut, namespaceContextos));
+                if (aop != null) aop.ProxyOnConstructor(new AdviseArgs<TClass>(instance, metodo, inArgs, null, aop.Pointcut, namespaceContextos));
                 if (aop != null && aop.NextProxy != null) result = Ctor(msg, instance, aop.NextProxy, namespaceContextos);
                 if (result != null) return result;
                 return EnterpriseServicesHelper.CreateConstructionReturnMessage(ctorMessage, (MarshalByRefObject)this.GetTransparentProxy());
@@ -68,10 +72,10 @@ namespace LordaRia.Aspect.Core
                 // ignored here.
                 if (aop != null)
                 {
-                    AdviseExceptionArg<TClass> se = new AdviseExceptionArg<TClass>(instance, metodo, ctorMessage.InArgs, ex, aop.Pointcut, namespaceContextos);
+                    AdviseExceptionArg<TClass> se = new AdviseExceptionArg<TClass>(instance, metodo, inArgs, ex, aop.Pointcut, namespaceContextos);
                     aop.ProxyOnException(se);
                 }
-                return new ReturnMessage(ex, ctorMessage);
+                return new ReturnMessage(ex, mono ? null : ctorMessage);
             }
         }
 

@@ -1,5 +1,3 @@
-using LordaRia.Aspect.Core.Define;
-using LordaRia.Aspect.Exception;
 using LordaRia.Aspect.Interface;
 using LordaRia.Aspect.Interface.Args;
 
@@ -23,6 +21,21 @@ namespace LordaRia.Aspect.Core
         private static event Advise After;
         private static event AdviseException Exception;
         private static event Advise Finally;
+
+        /// <summary>
+        /// Cria o Aspecto e inscreve os seus métodos nos eventos deste par.
+        /// </summary>
+        internal static TAspect RegisterAspect<TAspect>()
+            where TAspect : IAdvise<TClass>, new()
+        {
+            var advise = new TAspect();
+            Constructor += advise.OnConstructor;
+            Before += advise.OnBefore;
+            After += advise.OnAfter;
+            Exception += advise.OnException;
+            Finally += advise.OnFinally;
+            return advise;
+        }
 
         /// <summary>
         /// Limpa a pilha de Aspectos creada!

@@ -1,5 +1,3 @@
-using LordaRia.Aspect.Core.Define;
-using LordaRia.Aspect.Exception;
 using System;
 
 namespace LordaRia.Aspect.Interface

@@ -1,4 +1,3 @@
-using LordaRia.Aspect.Exception;
 using System;
 
 namespace LordaRia.Aspect.Interface.Args
