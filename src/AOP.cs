@@ -20,6 +20,27 @@ namespace LordaRia.Aspect
         internal static System.Collections.Hashtable interceptors = new System.Collections.Hashtable();
         static object _lock = new object();
 
+        /// <summary>
+        /// Registers the aspects declared in the section "aspects" of the program's configuration,
+        /// as the fluent calls do; an entry without ForClass applies to AOPContext.
+        /// </summary>
+        static AOP()
+        {
+            var section = System.Configuration.ConfigurationManager.GetSection("aspects") as Config.Util.AspectsSection;
+            if (section == null)
+                return;
+
+            foreach (var aspect in section.Aspects)
+            {
+                var useAspect = !string.IsNullOrEmpty(aspect.UseAspect);
+                var classType = string.IsNullOrEmpty(aspect.ForClass) ? typeof(AOPContext) : Type.GetType(aspect.ForClass, true);
+                var pointcutType = Type.GetType(useAspect ? aspect.UseAspect : aspect.MethodWithPointcut, true);
+                var adviseType = useAspect ? pointcutType : Type.GetType(aspect.UseAdvise, true);
+                var wrapType = typeof(HandleAdviseWrap<,,>).MakeGenericType(classType, pointcutType, adviseType);
+                Add((IInterceptor)Activator.CreateInstance(wrapType, true));
+            }
+        }
+
         internal static void Add(params IInterceptor[] instance)
         {
             lock (_lock)

@@ -3,6 +3,8 @@ using LordaRia.Aspect.Interface;
 using LordaRia.Aspect.Interface.Args;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)] // the registry and the logs are static
+
 namespace LordaRia.Aspect.Tests
 {
     public class J1Pointcut : Pointcut, IAdvise<J1Order>
