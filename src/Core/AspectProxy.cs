@@ -153,8 +153,8 @@ namespace LordaRia.Aspect.Core
             catch (System.Exception ex)
             {
                 resultMessage = Exception<TClassExec>(aop, instance, msg, cancelInvoke, methodInvoked, metodo, methodCall, ex, namespaceContextos);
-                // With no advice result, the deepest inner exception is returned, so reflection's
-                // TargetInvocationException wrapper never reaches the caller.
+                // With no advice result, the exception is returned without reflection's
+                // TargetInvocationException wrapper.
                 return resultMessage ?? new ReturnMessage(InnerException(ex), methodCall);
             }
             finally
@@ -179,10 +179,10 @@ namespace LordaRia.Aspect.Core
 
                 if (aop != null)
                 {
-                    // The chain goes on after a failure when a next link exists, or when the
-                    // method was not yet reached; SupressAndCancelInvoke keeps the method from
-                    // running there.
-                    if (aop.NextProxy != null || !methodInvoked)
+                    // After a suppressed failure the chain goes on when a next link exists, or
+                    // when the method was not yet reached; SupressAndCancelInvoke keeps the method
+                    // from running there. Throw ends the chain here.
+                    if (retorno != AdviseExceptionReturn.Throw && (aop.NextProxy != null || !methodInvoked))
                         resultMessage =
                             Execute(aop.NextProxy, instance, msg,
                                     cancelInvoke || retorno == AdviseExceptionReturn.SupressAndCancelInvoke, namespaceContextos);
@@ -202,12 +202,12 @@ namespace LordaRia.Aspect.Core
         }
 
         /// <summary>
-        /// Follows InnerException down to the innermost one; for example, a wrapper around a
-        /// wrapper around an IOException gives the IOException.
+        /// Takes off reflection's TargetInvocationException wrappers, so the exception is the one
+        /// the method threw itself.
         /// </summary>
         private System.Exception InnerException(System.Exception ex)
         {
-            if (ex != null && ex.InnerException != null)
+            if (ex is System.Reflection.TargetInvocationException && ex.InnerException != null)
                 return InnerException(ex.InnerException);
             return ex;
         }
