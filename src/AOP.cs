@@ -63,7 +63,7 @@ namespace LordaRia.Aspect
 
         /// <summary>
         /// The matching proxy gets the current pointcut instance stored on it, so this shared
-        /// object ends up holding whichever pointcut called last.
+        /// object holds, for each thread, the pointcut of that thread's last lookup.
         /// </summary>
         internal static IProxy<TClass> GetInstance<TClass>(Type classType, Type pointcutType, object pointcutInstance)
         {

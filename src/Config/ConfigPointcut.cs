@@ -38,8 +38,8 @@ namespace LordaRia.Aspect.Config
         /// </summary>
         public AspectGenericAction<TClass, GenericPointcut> Generic
         {
-            // A new instance each time the property is read.
-            get { return new AspectGenericAction<TClass, GenericPointcut>(); }
+            // The action set already registered for this class, or a new one on the first read.
+            get { return AspectGenericAction<TClass, GenericPointcut>.InstanceAction ?? new AspectGenericAction<TClass, GenericPointcut>(); }
         }
 
         /// <summary>

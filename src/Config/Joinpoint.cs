@@ -46,8 +46,8 @@ namespace LordaRia.Aspect.Config
         Implement.AspectGenericAction<AOPContext, GenericPointcut> _generic;
         static object _lock = new object();
         /// <summary>
-        /// Lazily builds and caches one generic action set on this Joinpoint. Each new Joinpoint
-        /// builds its own, and that second registration throws in AOP.Add.
+        /// Lazily takes the generic action set already registered for AOPContext, or builds it on
+        /// the first read, and caches it on this Joinpoint.
         /// </summary>
         public AspectGenericAction<AOPContext, GenericPointcut> Generic
         {
@@ -56,7 +56,7 @@ namespace LordaRia.Aspect.Config
                 lock (_lock)
                 {
                     if (_generic == null)
-                        _generic = new AspectGenericAction<AOPContext, GenericPointcut>();
+                        _generic = AspectGenericAction<AOPContext, GenericPointcut>.InstanceAction ?? new AspectGenericAction<AOPContext, GenericPointcut>();
                 }
                 return _generic;
             }

@@ -51,12 +51,16 @@ namespace LordaRia.Aspect.Core
             try
             {
                 // Builds the real server object first so the constructor advice sees an
-                // initialised instance; SetStubData then ties this proxy to it.
+                // initialised instance; SetStubData then ties this proxy to it. Only the first
+                // link builds it: the deeper links find this proxy tied to it already.
                 var proxy = System.Runtime.Remoting.RemotingServices.GetRealProxy(instance);
-                // Mono routes a constructor invoked on the inner proxy to that proxy's own activation.
-                if (mono) ctorMessage.ActivationType.GetConstructor(Type.EmptyTypes).Invoke(instance, null);
-                else proxy.InitializeServerObject(ctorMessage);
-                RealProxy.SetStubData(this, instance);
+                if (RealProxy.GetStubData(this) != (object)instance)
+                {
+                    // Mono routes a constructor invoked on the inner proxy to that proxy's own activation.
+                    if (mono) ctorMessage.ActivationType.GetConstructor(Type.EmptyTypes).Invoke(instance, null);
+                    else proxy.InitializeServerObject(ctorMessage);
+                    RealProxy.SetStubData(this, instance);
+                }
                 IMessage result = null;
                 // Each link of the chain gets its constructor advice in order, recursing through
                 // NextProxy; a non-null message from a deeper link wins.
@@ -134,6 +138,8 @@ namespace LordaRia.Aspect.Core
         {
             var methodCall = (IMethodCallMessage)msg;
             var metodo = methodCall.MethodBase as System.Reflection.MethodInfo;
+            // All the arguments, so the out and ref values go back in the return message.
+            var args = methodCall.Args;
             bool methodInvoked = false;
             object result = null;
             IMessage resultMessage = null;
@@ -143,12 +149,14 @@ namespace LordaRia.Aspect.Core
                 if (aop != null) aop.ProxyOnBefore(new AdviseArgs<TClassExec>(instance, metodo, methodCall.InArgs, result, aop.Pointcut, namespaceContextos));
                 // Only the last link calls the target method; the outer links wrap the inner ones,
                 // so Before runs outer to inner and After runs inner to outer.
-                if (aop != null && aop.NextProxy != null) resultMessage = Execute(aop.NextProxy, instance, msg, cancelInvoke, namespaceContextos);
-                else if (!cancelInvoke) { methodInvoked = true; result = metodo.Invoke(instance, methodCall.InArgs); }
+                // methodInvoked also marks that the next link was reached, so a failure after it
+                // does not run the inner chain again.
+                if (aop != null && aop.NextProxy != null) { methodInvoked = true; resultMessage = Execute(aop.NextProxy, instance, msg, cancelInvoke, namespaceContextos); }
+                else if (!cancelInvoke) { methodInvoked = true; result = metodo.Invoke(instance, args); }
                 // After sees the inner link's return value taken from its message, or the direct
                 // result when this link called the method itself.
                 if (aop != null) aop.ProxyOnAfter(new AdviseArgs<TClassExec>(instance, metodo, methodCall.InArgs, resultMessage != null ? resultMessage.Properties["__Return"] : result, aop.Pointcut, namespaceContextos));
-                return resultMessage != null ? resultMessage : new ReturnMessage(result, null, 0, methodCall.LogicalCallContext, methodCall);
+                return resultMessage != null ? resultMessage : new ReturnMessage(result, args, args.Length, methodCall.LogicalCallContext, methodCall);
             }
             catch (System.Exception ex)
             {
@@ -179,10 +187,10 @@ namespace LordaRia.Aspect.Core
 
                 if (aop != null)
                 {
-                    // After a suppressed failure the chain goes on when a next link exists, or
-                    // when the method was not yet reached; SupressAndCancelInvoke keeps the method
-                    // from running there. Throw ends the chain here.
-                    if (retorno != AdviseExceptionReturn.Throw && (aop.NextProxy != null || !methodInvoked))
+                    // After a suppressed failure the chain goes on, through the next link or to
+                    // the method, only when neither was reached yet; SupressAndCancelInvoke keeps
+                    // the method from running there. Throw ends the chain here.
+                    if (retorno != AdviseExceptionReturn.Throw && !methodInvoked)
                         resultMessage =
                             Execute(aop.NextProxy, instance, msg,
                                     cancelInvoke || retorno == AdviseExceptionReturn.SupressAndCancelInvoke, namespaceContextos);

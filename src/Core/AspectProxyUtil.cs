@@ -18,7 +18,9 @@ namespace LordaRia.Aspect.Core
             {
                 var handle = AOP.GetInstance<TClass>(type, dcls[i].GetType(), dcls[i]);
 
-                if (handle != null)
+                // A handle already in the chain (the same attribute on the class and its base) is
+                // skipped, so it can't link to itself.
+                if (handle != null && !Contain(retorno, handle))
                 {
                     // The handle's old link is cleared before it is appended, so the chain ends
                     // with it.
@@ -50,11 +52,11 @@ namespace LordaRia.Aspect.Core
 
                 if (handle != null)
                 {
-                    handle.NextProxy = null;
                     // The same handle instance is skipped when it is already in the chain, so a
-                    // shared handle can't link to itself.
+                    // shared handle can't link to itself, and its link stays as it is.
                     if (!Contain(proxy, handle))
                     {
+                        handle.NextProxy = null;
                         if (proxy != null)
                             proxy = SetNext(proxy, handle);
                         else

@@ -32,8 +32,13 @@ namespace LordaRia.Aspect.Core
             get { return typeof(TPointcut); }
         }
 
-        public IProxy<TClass> NextProxy { get; set; }
-        public object Pointcut { get; set; }
+        // The wrap is shared by every call of its pair: each thread keeps its own chain link and
+        // pointcut, so a call on another thread can't change them under this one.
+        readonly System.Threading.ThreadLocal<IProxy<TClass>> _nextProxy = new System.Threading.ThreadLocal<IProxy<TClass>>();
+        readonly System.Threading.ThreadLocal<object> _pointcut = new System.Threading.ThreadLocal<object>();
+
+        public IProxy<TClass> NextProxy { get { return _nextProxy.Value; } set { _nextProxy.Value = value; } }
+        public object Pointcut { get { return _pointcut.Value; } set { _pointcut.Value = value; } }
 
         public T Intercept<T>(Type type, T instance)
         {

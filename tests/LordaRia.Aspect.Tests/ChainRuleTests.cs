@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using LordaRia.Aspect.Interface;
+using LordaRia.Aspect.Interface.Args;
 using Xunit;
 
 namespace LordaRia.Aspect.Tests
@@ -11,8 +13,43 @@ namespace LordaRia.Aspect.Tests
     {
         public static readonly List<string> Log = new List<string>();
 
+        public ChainOrder() { Log.Add("ctor"); }
+
         [ChainPointcut]
         public void Pack() { Log.Add("Pack"); }
+    }
+
+    public class ChainPackPointcut : Pointcut { }
+
+    public class ChainShipPointcut : Pointcut { }
+
+    public class ChainLabelPointcut : Pointcut { }
+
+    [Interceptable]
+    public class ChainBuiltOrder : AOPContext
+    {
+        public int Runs { get; private set; }
+
+        [ChainPackPointcut]
+        public void Pack() { Runs++; }
+
+        [ChainShipPointcut]
+        public void Ship() { }
+
+        [ChainPackPointcut, ChainLabelPointcut]
+        public void Label() { }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class ChainTwicePointcut : Pointcut { }
+
+    [ChainTwicePointcut]
+    public class ChainTwiceBase : AOPContext { }
+
+    [Interceptable, ChainTwicePointcut]
+    public class ChainTwiceOrder : ChainTwiceBase
+    {
+        public void Pack() { }
     }
 
     public class ChainRuleTests
@@ -30,7 +67,32 @@ namespace LordaRia.Aspect.Tests
             var order = new ChainOrder();
             order.Pack();
 
-            Assert.Equal(new[] { "class before", "method before", "Pack", "method after", "class after" }, ChainOrder.Log);
+            Assert.Equal(new[] { "ctor", "class before", "method before", "Pack", "method after", "class after" }, ChainOrder.Log);
+        }
+
+        [Fact]
+        public void EveryLinkRunsOnceAndTheMethodRunsOnce()
+        {
+            var log = new List<string>();
+            AOP.Joinpoint(j =>
+            {
+                j.ForClass<ChainBuiltOrder>().Generic.OnAfter(a => { if (a.Method.Name == "Pack") throw new InvalidOperationException(); })
+                 .OnException(a => AdviseExceptionReturn.SupressAndContinueInvoke);
+                j.ForClass<ChainBuiltOrder>().GenericMethodWithPointcut<ChainPackPointcut>().OnConstructor(a => log.Add("pack"));
+                j.ForClass<ChainBuiltOrder>().GenericMethodWithPointcut<ChainShipPointcut>().OnConstructor(a => log.Add("ship"));
+                j.ForClass<ChainBuiltOrder>().GenericMethodWithPointcut<ChainLabelPointcut>().OnConstructor(a => log.Add("label"));
+                j.ForClass<ChainTwiceOrder>().GenericMethodWithPointcut<ChainTwicePointcut>().OnBefore(a => log.Add("twice " + a.Method.Name));
+            });
+
+            var order = new ChainBuiltOrder();
+            Assert.Equal(new[] { "pack", "ship", "label" }, log);
+            order.Pack();
+            Assert.Equal(1, order.Runs);
+
+            log.Clear();
+            var twice = new ChainTwiceOrder();
+            twice.Pack();
+            Assert.Equal(new[] { "twice Pack" }, log);
         }
     }
 }

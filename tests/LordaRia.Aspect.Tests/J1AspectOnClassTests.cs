@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using LordaRia.Aspect.Interface;
 using LordaRia.Aspect.Interface.Args;
 using Xunit;
@@ -26,7 +27,24 @@ namespace LordaRia.Aspect.Tests
         [J1Pointcut(Tag = "tagged")]
         public int Double(int x) { J1Pointcut.Log.Add("method"); return x * 2; }
 
-        public int Plain(int x) { J1Pointcut.Log.Add("plain"); return x; }
+        public int Plain(int x, out int twice) { J1Pointcut.Log.Add("plain"); twice = x * 2; return x; }
+    }
+
+    public class J1ThreadPointcut : Pointcut
+    {
+        public string Tag { get; set; }
+    }
+
+    [Interceptable]
+    public class J1ThreadOrder : AOPContext
+    {
+        [J1ThreadPointcut(Tag = "first")]
+        public void First() { }
+
+        [J1ThreadPointcut(Tag = "second")]
+        public void Second() { }
+
+        public void Plain() { }
     }
 
     public class J1AspectOnClassTests
@@ -44,8 +62,31 @@ namespace LordaRia.Aspect.Tests
             Assert.Equal(new[] { "before tagged 21", "method", "after 42", "finally" }, J1Pointcut.Log);
 
             J1Pointcut.Log.Clear();
-            Assert.Equal(5, order.Plain(5));
+            int twice;
+            Assert.Equal(5, order.Plain(5, out twice));
+            Assert.Equal(10, twice);
             Assert.Equal(new[] { "plain" }, J1Pointcut.Log);
+        }
+
+        [Fact]
+        public void ACallOnAnotherThreadLeavesThisCallsChainAndPointcut()
+        {
+            var tags = new List<string>();
+            J1ThreadOrder order = null;
+            AOP.Joinpoint(j =>
+            {
+                j.ForClass<J1ThreadOrder>().Generic.OnBefore(a =>
+                {
+                    if (a.Method.Name == "First")
+                        Task.Run(() => { order.Second(); order.Plain(); }).Wait();
+                });
+                j.ForClass<J1ThreadOrder>().GenericMethodWithPointcut<J1ThreadPointcut>().OnAfter(a => tags.Add(a.PointCut<J1ThreadPointcut>().Tag));
+            });
+
+            order = new J1ThreadOrder();
+            order.First();
+
+            Assert.Equal(new[] { "second", "first" }, tags);
         }
     }
 }

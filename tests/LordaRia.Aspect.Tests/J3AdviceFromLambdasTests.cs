@@ -25,7 +25,8 @@ namespace LordaRia.Aspect.Tests
             var log = new List<string>();
             AOP.Joinpoint(j =>
             {
-                j.ForClass<J3Order>().Generic.OnBefore(a => log.Add("before " + a.Method.Name)).OnAfter(a => log.Add("after " + a.Method.Name));
+                j.ForClass<J3Order>().Generic.OnBefore(a => log.Add("before " + a.Method.Name));
+                j.ForClass<J3Order>().Generic.OnAfter(a => log.Add("after " + a.Method.Name));
                 j.ForClass<J3Order>().GenericMethodWithPointcut<J3Pointcut>().OnException(a =>
                 {
                     log.Add("exception " + a.Method.Name);

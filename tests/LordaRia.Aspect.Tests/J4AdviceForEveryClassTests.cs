@@ -42,12 +42,14 @@ namespace LordaRia.Aspect.Tests
                 j.MethodWithPointcut<J4Pointcut>().UseAdvise<J4Advise>();
                 j.Generic.OnBefore(a => Log.Add("generic " + a.Method.Name));
             });
+            AOP.Joinpoint(j => j.Generic.OnAfter(a => Log.Add("generic after " + a.Method.Name)));
 
             var unregistered = new J4Unregistered();
             unregistered.Pack();
             unregistered.Ship();
 
-            Assert.Equal(new[] { "generic Pack", "J4AspectPointcut Pack", "generic Ship", "J4Advise Ship" }, Log);
+            Assert.Equal(new[] { "generic Pack", "J4AspectPointcut Pack", "generic after Pack",
+                                 "generic Ship", "J4Advise Ship", "generic after Ship" }, Log);
         }
     }
 }

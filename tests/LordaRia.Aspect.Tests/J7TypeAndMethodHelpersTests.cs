@@ -14,6 +14,8 @@ namespace LordaRia.Aspect.Tests
     {
         public void Pack() { }
 
+        public void Pack(int count) { }
+
         public void Ship() { }
     }
 

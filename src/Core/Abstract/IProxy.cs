@@ -4,7 +4,8 @@ using LordaRia.Aspect.Interface.Args;
 namespace LordaRia.Aspect.Core.Abstract
 {
     /// <summary>
-    /// Chain element for advice calls. Pointcut is overwritten on every lookup in AOP.GetInstance.
+    /// Chain element for advice calls. Pointcut is overwritten on every lookup in AOP.GetInstance;
+    /// NextProxy and Pointcut are kept for each thread apart.
     /// </summary>
     interface IProxy<TClass>
     {

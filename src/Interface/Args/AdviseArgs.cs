@@ -97,9 +97,8 @@ namespace LordaRia.Aspect.Interface.Args
         {
             var retorno = Target as TClassType;
 
-            // Matches by name on the public methods of TClassType; an overloaded name makes
-            // GetMethod throw.
-            if (retorno != null && typeof(TClassType).GetMethod(methodName) == this.Method)
+            // Matches by name on the public methods of TClassType, any overload of that name.
+            if (retorno != null && typeof(TClassType).GetMember(methodName).Contains(this.Method))
                 return new AdviseArgsExec<TClassType>(retorno, true);
 
             return new AdviseArgsExec<TClassType>(retorno, false);
