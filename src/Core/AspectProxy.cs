@@ -16,9 +16,9 @@ namespace LordaRia.Aspect.Core
     /// RealProxy that runs a chain of advice around each call on TClass; construction and ordinary
     /// calls take separate paths.
     /// </summary>
-    internal class AspectProxy<TClass, TPointCut, TAdvise> : RealProxy
+    internal class AspectProxy<TClass, TPointcut, TAdvise> : RealProxy
                                                where TClass : AOPContext
-                                               where TPointCut : Pointcut
+                                               where TPointcut : Pointcut
                                                where TAdvise : IAdvise<TClass>
     {
         internal TClass _instance;
@@ -34,7 +34,7 @@ namespace LordaRia.Aspect.Core
         /// </summary>
         public static TClass Intercept(Type type, TClass instance)
         {
-            var inter = new AspectProxy<TClass, TPointCut, TAdvise>(type);
+            var inter = new AspectProxy<TClass, TPointcut, TAdvise>(type);
             inter._instance = instance;
             return (TClass)inter.GetTransparentProxy();
         }
@@ -88,12 +88,12 @@ namespace LordaRia.Aspect.Core
             // Records the namespace of every frame on the calling stack, so advice can tell where
             // the call came from.
             var stackTrace = new StackTrace();
-            var targets = new NamespaceContexto[stackTrace.FrameCount];
+            var namespaceContextos = new NamespaceContexto[stackTrace.FrameCount];
             for (int i = 0; i < stackTrace.FrameCount; i++)
             {
                 var frame = stackTrace.GetFrame(i);
                 var nameSpaceMethod = frame.GetMethod().DeclaringType.Namespace;
-                targets[i] = new NamespaceContexto(nameSpaceMethod);
+                namespaceContextos[i] = new NamespaceContexto(nameSpaceMethod);
             }
 
             // Class-level advice from TClass and all its base types forms the head of the chain.
@@ -116,14 +116,14 @@ namespace LordaRia.Aspect.Core
                         }
                 }
 
-                return this.Ctor(msg, _instance, aop, targets);
+                return this.Ctor(msg, _instance, aop, namespaceContextos);
             }
             else
             {
                 var methodCall = (IMethodCallMessage)msg;
                 var metodo = methodCall.MethodBase as System.Reflection.MethodInfo;
                 aop = AspectProxyUtil<TClass>.GetAspectMethod(metodo, aop);
-                return this.Execute<TClass>(aop, _instance, msg, false, targets);
+                return this.Execute<TClass>(aop, _instance, msg, false, namespaceContextos);
             }
         }
 

@@ -31,9 +31,9 @@ namespace LordaRia.Aspect.Core
                         retorno = handle;
                 }
             }
-            var subClasse = type.BaseType;
-            if (subClasse != null)
-                retorno = GetAspectClass(retorno, subClasse);
+            var classeBase = type.BaseType;
+            if (classeBase != null)
+                retorno = GetAspectClass(retorno, classeBase);
 
             return retorno;
         }

@@ -10,7 +10,7 @@ namespace LordaRia.Aspect.Core
                  where TAdvise : IAdvise<TClass>, new()
                  where TClass : AOPContext
     {
-        #region Deletates
+        #region Delegates
         private delegate void Advise(AdviseArgs<TClass> args);
 
         private delegate AdviseExceptionReturn AdviseException(AdviseExceptionArg<TClass> args);

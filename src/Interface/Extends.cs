@@ -66,14 +66,14 @@ namespace LordaRia.Aspect.Interface
         }
 
         /// <summary>
-        /// TExcetionThrow must have a parameterless constructor, so the thrown exception carries no
+        /// TExceptionThrow must have a parameterless constructor, so the thrown exception carries no
         /// message.
         /// </summary>
-        public void IsTrue<TExcetionThrow>(Func<TClass, bool> func)
-            where TExcetionThrow : Exception, new()
+        public void IsTrue<TExceptionThrow>(Func<TClass, bool> func)
+            where TExceptionThrow : Exception, new()
         {
             if (func(target) == false)
-                throw new TExcetionThrow();
+                throw new TExceptionThrow();
         }
     }
 }

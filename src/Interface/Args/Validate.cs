@@ -8,12 +8,12 @@ namespace LordaRia.Aspect.Interface.Args
     public class Validate<T, TExceptionThrow> where TExceptionThrow : System.Exception, new()
     {
         private T _target;
-        private bool _execElse;
+        private bool _exec;
 
         internal Validate(T target, bool exec)
         {
             _target = target;
-            _execElse = exec;
+            _exec = exec;
         }
         /// <summary>
         /// digsconta sempre o cast
@@ -22,9 +22,9 @@ namespace LordaRia.Aspect.Interface.Args
         public void IsTrue(Func<T, bool> validation)
         {
             // After it throws once, later checks on the same object do nothing.
-            if (_execElse && !validation(_target))
+            if (_exec && !validation(_target))
             {
-                _execElse = false;
+                _exec = false;
                 throw new TExceptionThrow();
             }
         }
