@@ -19,8 +19,7 @@ namespace LordaRia.Aspect.Config
         public void UseAdvised<TAdviseClass>()
                    where TAdviseClass : IAdvise<TClass>, new()
         {
-            var handleAdvise = new HandleAdviseWrap<TClass, TPointcut, TAdviseClass>();
-            AOP.Add(handleAdvise);
+            AOP.Add(new HandleAdviseWrap<TClass, TPointcut, TAdviseClass>());
         }
     }
 }

@@ -29,8 +29,7 @@ namespace LordaRia.Aspect.Config
         public void UseAspect<TPointcutAdvise>()
              where TPointcutAdvise : Pointcut, IAdvise<TClass>, new()
         {
-            var handleAdvise = new HandleAdviseWrap<TClass, TPointcutAdvise, TPointcutAdvise>();
-            AOP.Add(handleAdvise);
+            AOP.Add(new HandleAdviseWrap<TClass, TPointcutAdvise, TPointcutAdvise>());
         }
 
         /// <summary>

@@ -53,12 +53,11 @@ namespace LordaRia.Aspect.Core
                 // Builds the real server object first so the constructor advice sees an
                 // initialised instance; SetStubData then ties this proxy to it. Only the first
                 // link builds it: the deeper links find this proxy tied to it already.
-                var proxy = System.Runtime.Remoting.RemotingServices.GetRealProxy(instance);
-                if (RealProxy.GetStubData(this) != (object)instance)
+                if (RealProxy.GetStubData(this) != instance)
                 {
                     // Mono routes a constructor invoked on the inner proxy to that proxy's own activation.
                     if (mono) ctorMessage.ActivationType.GetConstructor(Type.EmptyTypes).Invoke(instance, null);
-                    else proxy.InitializeServerObject(ctorMessage);
+                    else System.Runtime.Remoting.RemotingServices.GetRealProxy(instance).InitializeServerObject(ctorMessage);
                     RealProxy.SetStubData(this, instance);
                 }
                 IMessage result = null;
