@@ -6,18 +6,18 @@ using Xunit;
 
 namespace LordaRia.Aspect.Tests
 {
-    public class J3Pointcut : Pointcut { }
+    public class LambdaPointcut : Pointcut { }
 
     [Interceptable]
-    public class J3Order : AOPContext
+    public class LambdaOrder : AOPContext
     {
         public int Count() { return 1; }
 
-        [J3Pointcut]
+        [LambdaPointcut]
         public string Fail() { throw new InvalidOperationException(); }
     }
 
-    public class J3AdviceFromLambdasTests
+    public class AdviceFromLambdasTests
     {
         [Fact]
         public void GenericRunsForEveryMethodAndPointcutLambdasForMarkedOnes()
@@ -25,16 +25,16 @@ namespace LordaRia.Aspect.Tests
             var log = new List<string>();
             AOP.Joinpoint(j =>
             {
-                j.ForClass<J3Order>().Generic.OnBefore(a => log.Add("before " + a.Method.Name));
-                j.ForClass<J3Order>().Generic.OnAfter(a => log.Add("after " + a.Method.Name));
-                j.ForClass<J3Order>().GenericMethodWithPointcut<J3Pointcut>().OnException(a =>
+                j.ForClass<LambdaOrder>().Generic.OnBefore(a => log.Add("before " + a.Method.Name));
+                j.ForClass<LambdaOrder>().Generic.OnAfter(a => log.Add("after " + a.Method.Name));
+                j.ForClass<LambdaOrder>().GenericMethodWithPointcut<LambdaPointcut>().OnException(a =>
                 {
                     log.Add("exception " + a.Method.Name);
                     return AdviseExceptionReturn.SupressAndContinueInvoke;
                 });
             });
 
-            var order = new J3Order();
+            var order = new LambdaOrder();
             Assert.Equal(1, order.Count());
             Assert.Null(order.Fail());
 

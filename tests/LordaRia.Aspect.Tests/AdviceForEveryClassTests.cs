@@ -5,31 +5,31 @@ using Xunit;
 
 namespace LordaRia.Aspect.Tests
 {
-    public class J4AspectPointcut : Pointcut, IAdvise<AOPContext>
+    public class EveryClassAspectPointcut : Pointcut, IAdvise<AOPContext>
     {
         public void OnValidate(AdviseArgs<AOPContext> args) { }
         public void OnConstructor(AdviseArgs<AOPContext> args) { }
-        public void OnBefore(AdviseArgs<AOPContext> args) { J4AdviceForEveryClassTests.Log.Add(GetType().Name + " " + args.Method.Name); }
+        public void OnBefore(AdviseArgs<AOPContext> args) { AdviceForEveryClassTests.Log.Add(GetType().Name + " " + args.Method.Name); }
         public void OnAfter(AdviseArgs<AOPContext> args) { }
         public AdviseExceptionReturn OnException(AdviseExceptionArg<AOPContext> args) { return AdviseExceptionReturn.Throw; }
         public void OnFinally(AdviseArgs<AOPContext> args) { }
     }
 
-    public class J4Pointcut : Pointcut { }
+    public class EveryClassPointcut : Pointcut { }
 
-    public class J4Advise : J4AspectPointcut { }
+    public class EveryClassAdvise : EveryClassAspectPointcut { }
 
     [Interceptable]
-    public class J4Unregistered : AOPContext
+    public class EveryClassUnregistered : AOPContext
     {
-        [J4AspectPointcut]
+        [EveryClassAspectPointcut]
         public void Pack() { }
 
-        [J4Pointcut]
+        [EveryClassPointcut]
         public void Ship() { }
     }
 
-    public class J4AdviceForEveryClassTests
+    public class AdviceForEveryClassTests
     {
         public static readonly List<string> Log = new List<string>();
 
@@ -38,18 +38,18 @@ namespace LordaRia.Aspect.Tests
         {
             AOP.Joinpoint(j =>
             {
-                j.UseAspect<J4AspectPointcut>();
-                j.MethodWithPointcut<J4Pointcut>().UseAdvise<J4Advise>();
+                j.UseAspect<EveryClassAspectPointcut>();
+                j.MethodWithPointcut<EveryClassPointcut>().UseAdvise<EveryClassAdvise>();
                 j.Generic.OnBefore(a => Log.Add("generic " + a.Method.Name));
             });
             AOP.Joinpoint(j => j.Generic.OnAfter(a => Log.Add("generic after " + a.Method.Name)));
 
-            var unregistered = new J4Unregistered();
+            var unregistered = new EveryClassUnregistered();
             unregistered.Pack();
             unregistered.Ship();
 
-            Assert.Equal(new[] { "generic Pack", "J4AspectPointcut Pack", "generic after Pack",
-                                 "generic Ship", "J4Advise Ship", "generic after Ship" }, Log);
+            Assert.Equal(new[] { "generic Pack", "EveryClassAspectPointcut Pack", "generic after Pack",
+                                 "generic Ship", "EveryClassAdvise Ship", "generic after Ship" }, Log);
         }
     }
 }

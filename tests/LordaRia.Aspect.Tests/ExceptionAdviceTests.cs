@@ -7,30 +7,30 @@ using Xunit;
 
 namespace LordaRia.Aspect.Tests
 {
-    public class J5Pointcut : Pointcut { }
+    public class ExceptionPointcut : Pointcut { }
 
     [Interceptable]
-    public class J5Account : AOPContext
+    public class ExceptionAccount : AOPContext
     {
         public int Runs { get; private set; }
 
-        [J5Pointcut]
+        [ExceptionPointcut]
         public string Throw() { Runs++; throw new InvalidOperationException("own", new IOException()); }
 
-        [J5Pointcut]
+        [ExceptionPointcut]
         public string Continue() { Runs++; throw new IOException(); }
 
-        [J5Pointcut]
+        [ExceptionPointcut]
         public string Cancel() { Runs++; throw new IOException(); }
     }
 
-    public class J5ExceptionAdviceTests
+    public class ExceptionAdviceTests
     {
         [Fact]
         public void ExceptionAdviceDecidesWhatTheCallerGets()
         {
             var caught = new List<string>();
-            AOP.Joinpoint(j => j.ForClass<J5Account>().GenericMethodWithPointcut<J5Pointcut>().OnException(a =>
+            AOP.Joinpoint(j => j.ForClass<ExceptionAccount>().GenericMethodWithPointcut<ExceptionPointcut>().OnException(a =>
             {
                 a.Catch<IOException>(e => caught.Add("io " + a.Method.Name))
                  .Catch<InvalidOperationException>(e => caught.Add("invalid " + a.Method.Name));
@@ -42,7 +42,7 @@ namespace LordaRia.Aspect.Tests
                 return AdviseExceptionReturn.SupressAndCancelInvoke;
             }));
 
-            var account = new J5Account();
+            var account = new ExceptionAccount();
             Assert.Equal("own", Assert.Throws<InvalidOperationException>(() => account.Throw()).Message);
             Assert.Null(account.Continue());
             Assert.Equal("altered", account.Cancel());
